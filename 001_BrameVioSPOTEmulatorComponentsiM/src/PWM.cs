@@ -19,7 +19,7 @@ namespace BrameVio.SPOT.EmulatorComponents.iMXS
             var receivedData = new PWMData();
             // Fields are filled from the stream by the serializer, so field order and types must
             // match what the device sends.
-            BinarySerializer.DeSerialize(receivedData, DeviceViewStream);
+            BinarySerializer.Deserialize(receivedData, DeviceViewStream);
 
             // Flushed after decoding so the next message starts clean.
             DeviceViewStream.Flush();

@@ -1,9 +1,7 @@
 using System;
 
 using Microsoft.SPOT.Emulator;
-using Microsoft.SPOT.Emulator.Gpio.PinGroups;
 using Microsoft.SPOT.Emulator.Memory;
-using Microsoft.SPOT.Emulator.TimeServices.Tickers;
 using Microsoft.SPOT.Hardware;
 
 namespace BrameVio.SPOT.EmulatorComponents.iMXS
