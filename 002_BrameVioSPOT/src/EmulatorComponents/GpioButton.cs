@@ -17,6 +17,15 @@ namespace BrameVio.SPOT.EmulatorComponents
 
         private PortWriteDelegate WriteDelegate;
 
+        public GpioButton()
+        {
+            // The CLR reads the button, so its port is an input as the CLR sees it.
+            this._Port = new GpioPort();
+            this._Port.ModesAllowed  = GpioPortMode.InputPort;
+            this._Port.ModesExpected = GpioPortMode.InputPort;
+            this.WriteDelegate = new PortWriteDelegate(this._Port.Write);
+        }
+
         /// <summary>
         /// The GpioPort to tie to this Button.
         /// </summary>
@@ -53,8 +62,7 @@ namespace BrameVio.SPOT.EmulatorComponents
             if (Emulator == null)
                 throw new ArgumentNullException("Emulator");
 
-            // Port is never assigned in this class, so it must already be set by the time
-            // registration runs.
+            // Port is created by the constructor, so it is set by the time registration runs.
             this.Port.ComponentId = this._PinName;
             this.Port.Pin = Emulator.GetPinByName(this.PinName);
             Emulator.RegisterComponent(this.Port);
@@ -65,7 +73,7 @@ namespace BrameVio.SPOT.EmulatorComponents
         }
         
         // Button was pressed or released. Access the virtual pin accordingly.
-        protected override void OnButtonStateChanged(bool NewState)
+        protected internal override void OnButtonStateChanged(bool NewState)
         {
             base.OnButtonStateChanged(NewState);
             // Before registration the button still repaints but touches no pin.

@@ -36,6 +36,22 @@ namespace BrameVio.SPOT.EmulatorComponents
             return GetButtonForInputKey(keyData) != null;
         }
 
+        // The key presses or releases the child whose InputKey it is, and no other.
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            var Button = GetButtonForInputKey(e.KeyData);
+            if (Button != null)
+                Button.OnButtonStateChanged(true);
+            base.OnKeyDown(e);
+        }
+        protected override void OnKeyUp(KeyEventArgs e)
+        {
+            var Button = GetButtonForInputKey(e.KeyData);
+            if (Button != null)
+                Button.OnButtonStateChanged(false);
+            base.OnKeyUp(e);
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             // Draws nothing at run time; the outline exists only in the designer.

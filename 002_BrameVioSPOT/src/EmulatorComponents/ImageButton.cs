@@ -35,7 +35,7 @@ namespace BrameVio.SPOT.EmulatorComponents
         /// <summary>
         /// Repaints only on a real state change, so key auto-repeat does not cause redraws.
         /// </summary>
-        protected virtual void OnButtonStateChanged(bool NewState)
+        protected internal virtual void OnButtonStateChanged(bool NewState)
         {
             if (Pressed != NewState)
             {
