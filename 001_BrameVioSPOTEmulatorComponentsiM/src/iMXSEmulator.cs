@@ -115,6 +115,10 @@ namespace BrameVio.SPOT.EmulatorComponents.iMXS
             TimingServices.SystemClockFrequency = 16000000;
             // 8 * 1024 * 1024 = 8,388,608 bytes of emulated RAM.
             MemoryManager.RamManager.Size = 8 * 1024 * 1024;
+
+            // The board's own virtual ports.
+            this.RegisterComponent(new PWM());
+            this.RegisterComponent(new VersionInfo());
         }
         #endregion
     }
