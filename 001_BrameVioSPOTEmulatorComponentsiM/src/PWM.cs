@@ -10,7 +10,7 @@ namespace BrameVio.SPOT.EmulatorComponents.iMXS
     internal class PWM : ComPortComponent
     {
         public PWM()
-            : base((ushort) VPortIDs.VPORT_DEV_PWM, 1, 9)
+            : base((ushort) VPortIDs.VPORT_DEV_PWM, 9, 1)
         {
         }
 

@@ -104,7 +104,7 @@ namespace BrameVio.SPOT.EmulatorComponents
             }
         }
 
-        public VersionInfo() : base((ushort)VPortIDs.VPORT_DEV_VERSION, 16, 1)
+        public VersionInfo() : base((ushort)VPortIDs.VPORT_DEV_VERSION, 1, 16)
         {
             // AssemblyVersion "1.0.*" always yields four parts, e.g. "1.0.4321.12345", so the
             // parse always finds Build and Revision.
