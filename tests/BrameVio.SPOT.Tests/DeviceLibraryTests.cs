@@ -27,11 +27,6 @@ namespace BrameVio.SPOT.Tests
             }
         }
 
-        static Object[] Record(RecordingPWM Pwm, Int32 Index)
-        {
-            return new Object[] { Pwm.Received[Index].Frequency, Pwm.Received[Index].Duty, Pwm.Received[Index].Enable };
-        }
-
         [Fact]
         public void ALoadedDeviceProgramConfiguresThenDisablesThePwm()
         {
@@ -39,8 +34,8 @@ namespace BrameVio.SPOT.Tests
             Running.Run(Emulator, () => { }, "/load:" + typeof(BrameVio.SPOT.Hardware.iMXS.Example.Program).Assembly.Location);
 
             Assert.Equal(2, Emulator.Pwm.Received.Count);
-            Assert.Equal(new Object[] { 1000u, 25u, true }, Record(Emulator.Pwm, 0));
-            Assert.Equal(new Object[] { 1000u, 25u, false }, Record(Emulator.Pwm, 1));
+            Assert.Equal(new Object[] { 1000u, 25u, true }, Emulator.Pwm.Record(0));
+            Assert.Equal(new Object[] { 1000u, 25u, false }, Emulator.Pwm.Record(1));
         }
 
         [Fact]
@@ -56,7 +51,7 @@ namespace BrameVio.SPOT.Tests
                     Second.Configure(50, 10);
             });
 
-            Assert.Equal(new Object[] { 50u, 10u, true }, Record(Emulator.Pwm, 0));
+            Assert.Equal(new Object[] { 50u, 10u, true }, Emulator.Pwm.Record(0));
         }
 
         [Fact]

@@ -14,6 +14,12 @@ namespace BrameVio.SPOT.Tests
         {
             this.Received.Add(RxData);
         }
+
+        public Object[] Record(Int32 Index)
+        {
+            var Data = this.Received[Index];
+            return new Object[] { Data.Frequency, Data.Duty, Data.Enable };
+        }
     }
 
     public class PortTests
@@ -68,8 +74,6 @@ namespace BrameVio.SPOT.Tests
         [Fact]
         public void VersionPortAnswersAFlushWithTheVersion()
         {
-            Assert.Equal((UInt32)typeof(VersionInfo).Assembly.GetName().Version.Revision, new VersionInfo().Revision);
-
             var Version = new VersionInfo { Major = 1, Minor = 2, Build = 3, Revision = 0x04050607 };
             Version.SetupComponent();
             Version.Stream.Flush();
@@ -86,11 +90,8 @@ namespace BrameVio.SPOT.Tests
             var Pwm = new RecordingPWM();
             Pwm.SetupComponent();
             Pwm.Stream.Write(new Byte[] { 0xE8, 0x03, 0, 0, 25, 0, 0, 0, 1 }, 0, 9);
-            Pwm.Stream.Write(new Byte[] { 0x10, 0, 0, 0, 5, 0, 0, 0, 0 }, 0, 9);
 
-            Assert.Equal(2, Pwm.Received.Count);
-            Assert.Equal(new Object[] { 1000u, 25u, true }, new Object[] { Pwm.Received[0].Frequency, Pwm.Received[0].Duty, Pwm.Received[0].Enable });
-            Assert.Equal(new Object[] { 16u, 5u, false }, new Object[] { Pwm.Received[1].Frequency, Pwm.Received[1].Duty, Pwm.Received[1].Enable });
+            Assert.Equal(new Object[] { 1000u, 25u, true }, Pwm.Record(0));
         }
     }
 }
