@@ -66,7 +66,6 @@ namespace Microsoft.SPOT.Emulator.Lcd
 {
     using System;
     using System.Drawing;
-    using System.Drawing.Imaging;
 
     public class OnDevicePaintEventArgs : EventArgs
     {
@@ -94,10 +93,7 @@ namespace Microsoft.SPOT.Emulator.Lcd
         /// </summary>
         public void Paint(Image Frame, Rectangle Changed)
         {
-            var Bitmap = new Bitmap(this.Width, this.Height, PixelFormat.Format32bppArgb);
-            using (var Graphics = System.Drawing.Graphics.FromImage(Bitmap))
-                Graphics.DrawImage(Frame, 0, 0, this.Width, this.Height);
-
+            var Bitmap = new Bitmap(Frame, this.Width, this.Height);
             this.OnDevicePaint?.Invoke(this, new OnDevicePaintEventArgs(Changed, Bitmap));
         }
     }

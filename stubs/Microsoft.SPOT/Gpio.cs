@@ -9,7 +9,6 @@ namespace Microsoft.SPOT.Emulator.Gpio
     [Flags]
     public enum GpioPortMode
     {
-        None = 0,
         InputPort = 1,
         OutputPort = 2
     }
