@@ -90,7 +90,8 @@ namespace Microsoft.SPOT.Emulator
         public MemoryManager MemoryManager { get; private set; }
 
         /// <summary>
-        /// The arguments Start was given; all but /load: are kept, not interpreted.
+        /// The arguments Start was given. Only /load: is acted on; the rest, such as /config:, are
+        /// kept here, not interpreted.
         /// </summary>
         public String[] Arguments { get; private set; }
 
