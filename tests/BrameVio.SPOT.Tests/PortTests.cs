@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
 using BrameVio.SPOT.EmulatorComponents;
 using BrameVio.SPOT.EmulatorComponents.iMXS;
 using Xunit;
@@ -45,6 +47,28 @@ namespace BrameVio.SPOT.Tests
             Assert.Throws<InvalidOperationException>(() => Fifo.Write(7));
             Fifo.Flush();
             Assert.True(Fifo.IsEmpty);
+        }
+
+        [Fact]
+        public void FifoKeepsItsCountWhileOneThreadWritesAndAnotherReads()
+        {
+            var Fifo = new Fifo<Int32>(16);
+            const Int32 Total = 100000;
+            var Writer = Task.Run(() =>
+            {
+                for (int i = 1; i <= Total; i++)
+                {
+                    SpinWait.SpinUntil(() => !Fifo.IsFull);
+                    Fifo.Write(i);
+                }
+            });
+            for (int i = 1; i <= Total; i++)
+            {
+                Assert.True(SpinWait.SpinUntil(() => !Fifo.IsEmpty, 5000), "Item " + i + " never came");
+                Assert.Equal(i, Fifo.Read());
+            }
+            Writer.Wait();
+            Assert.Equal(0, Fifo.Count);
         }
 
         [Fact]

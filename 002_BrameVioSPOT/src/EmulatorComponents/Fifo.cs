@@ -159,7 +159,7 @@ namespace BrameVio.SPOT.EmulatorComponents
                 T Result = this.Buffer[this.ReadIndex];
                 // Clears the slot so the buffer holds no reference to a value already handed out.
                 this.Buffer[this.ReadIndex] = this.EmptyValue;
-                this._Count --;
+                System.Threading.Interlocked.Decrement(ref this._Count);
 
                 // Wraps the index: with capacity 4, index 3 advances to 0.
                 this.ReadIndex = (this.ReadIndex + 1) % this.Buffer.Length;
@@ -204,7 +204,7 @@ namespace BrameVio.SPOT.EmulatorComponents
             lock (WriteSynch)
             {
                 this.Buffer[this.WriteIndex] = Value;
-                this._Count++;               
+                System.Threading.Interlocked.Increment(ref this._Count);
 
                 this.WriteIndex = (this.WriteIndex + 1) % this.Buffer.Length;
             }
