@@ -24,6 +24,7 @@ namespace BrameVio.SPOT.Tests
             Assert.NotNull(Lcd.LcdDisplay.Emulator);
             Assert.Equal(320, Lcd.LcdDisplay.Width);
             Assert.Equal(240, Lcd.LcdDisplay.Height);
+            Assert.Equal(ApartmentState.STA, Form.Invoke(new Func<ApartmentState>(() => Thread.CurrentThread.GetApartmentState())));
 
             Form.BeginInvoke(new Action(Form.Close));
             Assert.True(Program.Wait(30000), "The program did not end");

@@ -76,6 +76,7 @@ namespace BrameVio.SPOT.EmulatorComponents
         {
             base.InitializeComponent();
             this.UIThread = new Thread(this.UIThreadProc);
+            this.UIThread.SetApartmentState(ApartmentState.STA);
 
             this.UIThread.Start();
         }
@@ -99,8 +100,8 @@ namespace BrameVio.SPOT.EmulatorComponents
         }
 
         /// <summary>
-        /// WinForms needs an STA thread; the thread's apartment state is not set when it is
-        /// created.
+        /// WinForms needs an STA thread; InitializeComponent sets the thread's apartment state,
+        /// since this attribute counts only on a program's Main.
         /// </summary>
         [STAThread]
         private void UIThreadProc()
