@@ -240,6 +240,14 @@ namespace BrameVio.SPOT.Runtime.Serialization
             {
                 return reader.ReadUInt64();
             }
+            else if (t == typeof(float))
+            {
+                return reader.ReadSingle();
+            }
+            else if (t == typeof(double))
+            {
+                return reader.ReadDouble();
+            }
             else if (t == typeof(string))
             {
                 return reader.ReadString();
@@ -313,10 +321,11 @@ namespace BrameVio.SPOT.Runtime.Serialization
             {
                 if (Field.FieldType.IsSerializable)
                 {
-                    // The declared field type decides the encoding, unlike the read side, which
-                    // prefers the runtime type; a subclass stored in a base-typed field writes
-                    // only the base fields.
-                    InternalSerializeInstance(writer, Field.GetValue(o), Field.FieldType);
+                    // As on the read side, a value's runtime type decides the encoding, so a
+                    // subclass stored in a base-typed field writes all its fields; a null value
+                    // falls back to the declared type.
+                    object FieldValue = Field.GetValue(o);
+                    InternalSerializeInstance(writer, FieldValue, (FieldValue != null) ? FieldValue.GetType() : Field.FieldType);
                 }
             }
         }
@@ -362,6 +371,14 @@ namespace BrameVio.SPOT.Runtime.Serialization
             else if (t == typeof(ulong))
             {
                 writer.Write((ulong)o);
+            }
+            else if (t == typeof(float))
+            {
+                writer.Write((float)o);
+            }
+            else if (t == typeof(double))
+            {
+                writer.Write((double)o);
             }
             else if (t == typeof(string))
             {
