@@ -48,6 +48,13 @@ namespace BrameVio.SPOT.Tests
             Lcd.LcdDisplay.Paint(Frame, new Rectangle(0, 0, 32, 24));
 
             Assert.Equal(Color.Red.ToArgb(), Shot(Lcd).GetPixel(16, 12).ToArgb());
+
+            // A paint of only the right half leaves the frame where it is, not squeezed into the half.
+            using (var Graphics = System.Drawing.Graphics.FromImage(Frame))
+                Graphics.FillRectangle(Brushes.Blue, 16, 0, 16, 24);
+            Lcd.LcdDisplay.Paint(Frame, new Rectangle(16, 0, 16, 24));
+            var Shown = Shot(Lcd);
+            Assert.Equal(new[] { Color.Red.ToArgb(), Color.Blue.ToArgb() }, new[] { Shown.GetPixel(8, 12).ToArgb(), Shown.GetPixel(20, 12).ToArgb() });
         }
 
         class KeyGroup : GpioButtonGroup

@@ -52,7 +52,7 @@ namespace BrameVio.SPOT.EmulatorComponents
             // Copies the frame so painting does not share the bitmap the emulator keeps drawing
             // into.
             PaintArgs = new OnDevicePaintEventArgs(args.Rectangle, args.Bitmap.Clone(BitmapSize, this.PixelFormat));
-            // Only the changed region is repainted, but the whole saved bitmap is drawn into it.
+            // Only the changed region is repainted; the saved bitmap holds the whole frame.
             this.Invalidate(args.Rectangle);
         }
 
@@ -89,7 +89,7 @@ namespace BrameVio.SPOT.EmulatorComponents
         {
             if(PaintArgs != null )
             {
-                e.Graphics.DrawImage(PaintArgs.Bitmap, PaintArgs.Rectangle);
+                e.Graphics.DrawImage(PaintArgs.Bitmap, new Rectangle(Point.Empty, PaintArgs.Bitmap.Size));
             }
 
             if (this.DesignMode)
