@@ -46,8 +46,9 @@ namespace BrameVio.SPOT.EmulatorComponents
 
         protected override void OnKeyDown(KeyEventArgs e)
         {
-            // Any key reaching OnKeyDown presses the button, not only InputKey.
-            OnButtonStateChanged(true);
+            // Only InputKey presses the button; other keys reaching OnKeyDown are passed on.
+            if (e.KeyData == this._InputKey)
+                OnButtonStateChanged(true);
             base.OnKeyDown(e);
         }
 
@@ -80,9 +81,8 @@ namespace BrameVio.SPOT.EmulatorComponents
             else
             {
                 PushButtonState State = Pressed ? PushButtonState.Pressed : PushButtonState.Normal;
-                // Drawing into ClipRectangle means a partial invalidate renders a small button in
-                // that region instead of a slice of the full one.
-                ButtonRenderer.DrawButton(e.Graphics, e.ClipRectangle, State);
+                // The whole button is drawn; a partial invalidate clips it to a slice.
+                ButtonRenderer.DrawButton(e.Graphics, this.ClientRectangle, State);
             }
         }
 
