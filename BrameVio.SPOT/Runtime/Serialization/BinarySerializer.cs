@@ -39,9 +39,9 @@ namespace BrameVio.SPOT.Runtime.Serialization
         {
             // Disposing the writer also closes the caller's stream, so the stream cannot be used
             // after this returns.
-            using (BinaryWriter Paint = new BinaryWriter(stream))
+            using (BinaryWriter writer = new BinaryWriter(stream))
             {
-                SerializeFields(Paint, o);
+                SerializeFields(writer, o);
             }
         }
 
@@ -281,20 +281,17 @@ namespace BrameVio.SPOT.Runtime.Serialization
         #endregion
         #region Serialize - stream output private methods
 
-        /// <summary>
-        /// Despite its name, the parameter is the writer.
-        /// </summary>
-        static private void SerializeFields(BinaryWriter reader, object o)
+        static private void SerializeFields(BinaryWriter writer, object o)
         {
             Type T = o.GetType();
             if (T.IsArray)
             {
                 // handle top-level array differently
-                InternalSerializeInstance(reader, o, T);
+                InternalSerializeInstance(writer, o, T);
             }
             else
             {
-                InternalSerializeFields(reader, o, T);
+                InternalSerializeFields(writer, o, T);
             }
         }
 
