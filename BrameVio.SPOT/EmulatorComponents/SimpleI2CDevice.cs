@@ -2,7 +2,6 @@ namespace BrameVio.SPOT.EmulatorComponents
 {
     using System;
     using Microsoft.SPOT.Emulator.I2c;
-    using System.CodeDom;
 
     /// <summary>
     /// I2C device with a read-only chip ID register and 8 and 16 bit scratch registers, all

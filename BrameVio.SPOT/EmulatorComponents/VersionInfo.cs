@@ -109,7 +109,7 @@ namespace BrameVio.SPOT.EmulatorComponents
             // AssemblyVersion "1.0.*" always yields four parts, e.g. "1.0.4321.12345", so the
             // parse always finds Build and Revision.
             string ver_clr = Assembly.GetAssembly(typeof(VersionInfo)).GetName().Version.ToString();
-            verFirmware = new VersionInfoData(ver_clr.ToString());
+            verFirmware = new VersionInfoData(ver_clr);
         }
 
         protected override void OnFlush()
